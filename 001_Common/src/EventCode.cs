@@ -83,5 +83,10 @@ namespace Common
         EventCode_PlayerDataCustomProperties,
 
         EventCode_QuizGameCommand,
+
+        /// <summary>
+        /// 任務
+        /// </summary>
+        EventCode_Mission,
     }
 }

@@ -142,12 +142,17 @@ namespace Common
         /// <summary>
         /// 黑名單控制
         /// </summary>
-        OpCpde_BlackList = 27,
+        OpCode_BlackList = 27,
+
+        /// <summary>
+        /// 點數計算
+        /// </summary>
+        OpCode_PointCalculate = 28,
 
         #region 情境遊戲
 
         /// <summary>
-        /// Jumps to 40, leaving 28 to 39 unassigned.
+        /// Jumps to 40, leaving 29 to 39 unassigned.
         /// </summary>
         OpCode_SyncGameInstance = 40,
 

@@ -330,5 +330,16 @@ namespace Common
         AddBlackList,
 
         RemoveBlackList,
+
+        /// <summary>
+        /// 點數增減,回應時為新的點數
+        /// </summary>
+        PointCalculate,
+
+        ReactionID,
+
+        AvatarID,
+
+        AvatarName,
     }
 }

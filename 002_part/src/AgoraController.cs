@@ -1,6 +1,4 @@
-using Photon.Pun;
 using UnityEngine;
-using UnityEngine.Android;
 using agora_gaming_rtc;
 /// <summary>
 /// Owns the Agora engine: joins the voice channel on Awake, applies the saved volume settings and

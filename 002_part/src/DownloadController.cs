@@ -59,8 +59,8 @@ public class DownloadController : SingletonMonobehaviourPeer<DownloadController>
             unityWebRequestTaskList.Add(unityWebRequestTask);
             StartCoroutine(unityWebRequestTask.Start(unityActionBySending, unityActionByOnceEnd));
         }
-        // Fires once when the last URL is dequeued, not when downloads finish, then clears itself.
-        if (requestURLQueue.Count == 0 && unityActionByEnd != null)
+        // Fires once when the queue is empty and the last download has finished, then clears itself.
+        if (requestURLQueue.Count == 0 && connectionCount == 0 && unityActionByEnd != null)
         {
             unityActionByEnd.Invoke();
             unityActionByEnd = null;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ExitGames.Client.Photon;
-using Photon.Pun;
-using Photon.Realtime;
 using Common;
 using Newtonsoft.Json;
 using System;

@@ -8,8 +8,8 @@ using UnityEngine.Networking;
 /// </summary>
 public class UpdateDownload : MonoBehaviour
 {
-    private readonly string companyDownloadPath = "http://203.0.113.10:8080/StreamingAssetsWIN/";
-    private readonly string personalDownloadPath = "http://203.0.113.11:8080/StreamingAssetsWIN/";
+    private readonly string companyDownloadPath = System.Environment.GetEnvironmentVariable("COMPANY_DOWNLOAD_PATH") ?? "http://203.0.113.10:8080/StreamingAssetsWIN/";
+    private readonly string personalDownloadPath = System.Environment.GetEnvironmentVariable("PERSONAL_DOWNLOAD_PATH") ?? "http://203.0.113.11:8080/StreamingAssetsWIN/";
     private string assetDatasPath = Application.streamingAssetsPath + "/" + "assetDatas.txt";
     private List<string> localAssetDataList;
     private DownloadPanel downloadPanel;

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using ExitGames.Client.Photon;
-using Photon.Pun;
-using Photon.Realtime;
 using Common;
 using Newtonsoft.Json;
 using System;

@@ -125,8 +125,8 @@ public class FriendListPanel : MonoBehaviour, IPanelBase
             // インスタンスのサイズを調整
             newObject.transform.localScale = new Vector3(1, 1.5f, 1);
 
-            // The object name is the friendname key, while the label holds playername;
-            // RefreshFriendList matches on the label text, not this name.
+            // The object name is the friendname key, which RefreshFriendList matches; the label
+            // holds playername.
             newObject.name = friend.friendname;
 
             #region MessageIconを表示する
@@ -210,8 +210,8 @@ public class FriendListPanel : MonoBehaviour, IPanelBase
     {
         for (int i = 0; i < friendItemList.Count; i++)
         {
-            // Compares the row's label text, which holds playername, with the given name.
-            if (string.Equals(friendItemList[i].transform.GetChild(1).GetComponent<Text>().text, friendname))
+            // Compares the row's name, the friend's user name, with the given name.
+            if (string.Equals(friendItemList[i].name, friendname))
             {
                 OnFriendItemStatus(state, friendItemList[i]);
             }

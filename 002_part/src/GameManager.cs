@@ -126,6 +126,7 @@ public class GameManager : SingletonMonobehaviourPeer<GameManager>
                     //需要第一次進遊戲才會執行
                     if (isFirst)
                     {
+                        isFirst = false;
                         UIManager.Instance.PushPanel("LoginPanel");
                         onSoundManagerInitalize?.Invoke(null);
                         SingletonMonobehaviourPeer<EmotionObjectPool>.GetInstance().MyStart();

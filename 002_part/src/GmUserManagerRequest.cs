@@ -27,7 +27,7 @@ public class GmUserManagerRequest : RequestBase
             {
                 {Main.parameterCodeDict["GmCommandUserManager"],this.gmCodeCollection },
                 {Main.parameterCodeDict["UserID"],this.userID },
-                {Main.parameterCodeDict["isTrueOrFalse"],this.isTrueOrFalse }
+                {Main.parameterCodeDict["IsTrueOrFalse"],this.isTrueOrFalse }
             };
         PhotonEnginePeer.Peer.OpCustom(operationCode, parameterDict, true);
     }

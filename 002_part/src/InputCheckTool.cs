@@ -1,6 +1,4 @@
 using Cinemachine;
-using HighlightingSystem;
-using MonsterLove.StateMachine;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -9,9 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Logger = Common.Logger;
 using WebRequest = UnityEngine.Networking.UnityWebRequest;
-using SimpleJSON;
 using System.Linq;
 
 /// <summary>

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ExitGames.Client.Photon;
 using Common.Tools;
-using Common.Intefaces;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
@@ -244,7 +243,7 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
                 return;
 
             byte tool = (byte)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["GmCommandUserManager"]);
-            bool isTrueOrFalse = (bool)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["isTrueOrFalse"]);
+            bool isTrueOrFalse = (bool)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["IsTrueOrFalse"]);
 
             if (tool == Main.GetInstance().gmCodeCollectionDict["Voice"])
             {

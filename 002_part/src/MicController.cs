@@ -1,5 +1,3 @@
-using Photon.Pun;
-using Photon.Pun.UtilityScripts;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -77,7 +77,7 @@ public class PhotonEnginePeer : SingletonMonobehaviourPeer<PhotonEnginePeer>, IP
         photonPeer =
             new PhotonPeer(this, ConnectionProtocol.Udp);
         //连接服务器
-        photonPeer.Connect("203.0.113.10:5055", "VRD1");
+        photonPeer.Connect(System.Environment.GetEnvironmentVariable("PHOTON_SERVER_ADDRESS") ?? "203.0.113.10:5055", "VRD1");
         
     }
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.U2D;
 using UnityEngine.UI;
-using DataSpace;
 
 /// <summary>
 /// Panel that lists avatars from the bundled AvatarData JSON, lets the player pick one for the next

@@ -1,4 +1,3 @@
-using DataSpace;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UnityEngine;

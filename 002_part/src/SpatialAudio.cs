@@ -1,5 +1,4 @@
 using agora_gaming_rtc;
-using Photon.Pun;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,10 @@
+public enum E_LifeFunction_Type
+{
+    START,
+    UPDATE,
+    LATEUPDATE,
+    FIXEDUPDATE,
+    ENABLE,
+    DISABLE,
+    DESTROY,
+}

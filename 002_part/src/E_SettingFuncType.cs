@@ -1,0 +1,7 @@
+public enum E_SettingFuncType
+{
+    SEVolume,
+    ViewPoint,
+    ViewAngle,
+    MouseTrackingSpeed,
+}

@@ -1,0 +1,8 @@
+public enum E_SoundManagerFuncType
+{
+    Initalize,
+    Play,
+    Stop,
+    Pause,
+    Resume,
+}

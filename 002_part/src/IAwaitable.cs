@@ -1,0 +1,6 @@
+using System.Runtime.CompilerServices;
+
+public interface IAwaitable<T>
+{
+    TaskAwaiter<T> GetAwaiter();
+}

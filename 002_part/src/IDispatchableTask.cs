@@ -1,0 +1,6 @@
+/// <summary>
+/// A task that DownloadController queues and starts.
+/// </summary>
+public interface IDispatchableTask
+{
+}

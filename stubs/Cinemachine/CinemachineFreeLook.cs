@@ -1,0 +1,23 @@
+// Stand-in for Cinemachine: CinemachineFreeLook with its lens and two axes, recording what is set; no
+// camera is moved.
+using UnityEngine;
+
+namespace Cinemachine
+{
+    public class CinemachineFreeLook : MonoBehaviour
+    {
+        public LensSettings m_Lens;
+        public AxisState m_XAxis;
+        public AxisState m_YAxis;
+    }
+
+    public struct LensSettings
+    {
+        public float FieldOfView;
+    }
+
+    public struct AxisState
+    {
+        public float m_MaxSpeed;
+    }
+}
