@@ -59,7 +59,7 @@ public static class Program
         return 1;
     }
 
-    private static void RegisterFirstScreens()
+    public static void RegisterFirstScreens()
     {
         UnityHost.RegisterScene(0, () =>
         {
