@@ -9,7 +9,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Builds what a prefab or a scene object of the built game would hold: an object with its scripts,
 /// and for each serialized field of those scripts that is left empty, a child named after the field
-/// (first letter upper case) holding what the field takes.
+/// (first letter upper case) holding what the field takes. Fields hidden from the inspector are
+/// set by the code, so they are left alone.
 /// </summary>
 public static class PrefabBuilder
 {
@@ -55,7 +56,7 @@ public static class PrefabBuilder
         {
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (field.IsPublic || field.IsDefined(typeof(SerializeField))) yield return field;
+                if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsDefined(typeof(HideInInspector))) yield return field;
             }
         }
     }

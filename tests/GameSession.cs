@@ -99,7 +99,7 @@ public sealed class GameSession : IDisposable
     private static Dictionary<byte, object> Parameters(object[] pairs)
     {
         var parameters = new Dictionary<byte, object>();
-        for (int i = 0; i < pairs.Length; i += 2) parameters[Param((string)pairs[i])] = pairs[i + 1];
+        for (int i = 0; i < pairs.Length; i += 2) parameters[pairs[i] is byte key ? key : Param((string)pairs[i])] = pairs[i + 1];
         return parameters;
     }
 
@@ -129,6 +129,7 @@ public sealed class GameSession : IDisposable
     {
         SceneManager.LoadScene(0);
         Until(() => Panel<LoginPanel>("LoginPanel") != null, "LoginPanel");
+        Frames();
     }
 
     /// <summary>Logs in and answers HomePanel's requests: owned avatars 1 and reactions 1.</summary>
@@ -228,7 +229,7 @@ public sealed class GameSession : IDisposable
                 GameObject picker = PrefabBuilder.Child(group.transform, part + "Picker");
                 DatePicker datePicker = picker.AddComponent<DatePicker>();
                 PrefabBuilder.Set(datePicker, "dateType", part);
-                PrefabBuilder.Set(datePicker, "dateItem", Template("DateItem", "Label:Text"));
+                PrefabBuilder.Set(datePicker, "dateItem", PrefabBuilder.Widget(new GameObject("DateItem"), typeof(Button)).gameObject);
                 PrefabBuilder.Fill(picker);
                 pickers.Add(datePicker);
             }

@@ -1,12 +1,12 @@
-// Stand-in for the Unity engine: Physics, Ray, RaycastHit and LayerMask. There is no physics, so
-// nothing is ever hit.
+// Stand-in for the Unity engine: Physics, Ray, RaycastHit and LayerMask. There is no physics: the
+// only ground is a flat floor at y = 0, which CheckSphere touches, and a ray hits nothing.
 namespace UnityEngine
 {
     public class Physics
     {
         public static bool CheckSphere(Vector3 position, float radius, int layerMask)
         {
-            return false;
+            return position.y <= radius;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
