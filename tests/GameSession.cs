@@ -41,6 +41,9 @@ public sealed class GameSession : IDisposable
 
     public void Dispose()
     {
+        // Character01Controller's sync thread sends a change within 30 ms; it ends its last send
+        // before the statics it reads go.
+        System.Threading.Thread.Sleep(100);
         Server.Dispose();
         UnityHost.Reset();
         try

@@ -86,6 +86,8 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Input.NextFrame();
+            List<Action> due = nextFrame.ToList();
+            nextFrame.Clear();
 
             List<MonoBehaviour> running = Running();
             foreach (MonoBehaviour behaviour in running)
@@ -97,11 +99,7 @@ namespace UnityEngine
             Each(running, "FixedUpdate");
             Each(running, "Update");
 
-            foreach (Action action in nextFrame.ToList())
-            {
-                nextFrame.Remove(action);
-                action();
-            }
+            foreach (Action action in due) action();
             foreach (MonoBehaviour behaviour in Running())
             {
                 foreach (Coroutine coroutine in behaviour.coroutines.ToList())
