@@ -5,7 +5,8 @@ using System.Net.Sockets;
 using System.Threading;
 
 /// <summary>
-/// The asset server for a test: serves a folder over HTTP on a free loopback port.
+/// The asset server for a test: serves a folder over HTTP on a free loopback port, each answer
+/// taking a little while, as over a network.
 /// </summary>
 public sealed class AssetServer : IDisposable
 {
@@ -40,6 +41,7 @@ public sealed class AssetServer : IDisposable
             {
                 return;
             }
+            Thread.Sleep(20);
             string file = Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/'));
             if (File.Exists(file))
             {

@@ -14,6 +14,11 @@ public class StartTests
             game.Until(() => GameSession.Find("DownloadPanel(Clone)/ComfirmLineImage") != null, "the download confirmation");
             Assert.Equal(File.ReadAllLines(Path.Combine(GameSession.RepoRoot, "StreamingAssetsWIN/assetDatas.txt")).Length - 1, DownloadController.GetInstance().taskCount);
             GameSession.Panel<DownloadPanel>("DownloadPanel").OnYesButton();
+            string[] missingAtTheEnd = null;
+            DownloadController.GetInstance().unityActionByEnd += () => missingAtTheEnd = File.ReadAllLines(Path.Combine(GameSession.RepoRoot, "StreamingAssetsWIN/assetDatas.txt"))
+                .Skip(1).Select(l => l.Split(',')[0]).Where(f => !File.Exists(Path.Combine(Application.streamingAssetsPath, f))).ToArray();
+            game.Until(() => missingAtTheEnd != null, "the end of the download");
+            Assert.Empty(missingAtTheEnd);
             game.Until(() => GameSession.Panel<LoginPanel>("LoginPanel") != null, "LoginPanel");
             Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "lua/Main.lua")));
             Assert.Equal(6, new object[] { Main.GetInstance().operationCodeDict, Main.GetInstance().eventCodeDict, Main.parameterCodeDict, Main.GetInstance().gmCodeCollectionDict, Main.GetInstance().userStateDict, Main.GetInstance().returnCodeDict }.Count(d => d != null));
