@@ -173,6 +173,23 @@ public sealed class GameSession : IDisposable
         Respond("OpCode_RTMPStreamingLoad", "Success");
     }
 
+    /// <summary>What the game writes to the console while run runs.</summary>
+    public static string Captured(Action run)
+    {
+        System.IO.TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     public static PlayerData Other(int userID, string name, float x = 0, float z = 0, string agoraUid = null)
     {
         var player = new PlayerData { UserID = userID, Username = name, PlayerName = name.ToUpper(), Avatar = "Avatar02", GeneralRadius = 10, Position = new Vector3Data { X = x, Z = z } };

@@ -18,22 +18,15 @@ public class LuaAndScreenTests
             File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "lua/QuizHandler.lua"),
                 "EventHandlers[EventCode.EventCode_QuizGameCommand] = function(eventData) print('quiz event ' .. eventData.Code) end");
             LuaManager.GetInstance().DoLuaFile("QuizHandler");
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
+            string output = Captured(() =>
             {
                 game.Raise("EventCode_QuizGameCommand");
                 game.Raise("EventCode_Mission");
                 game.Respond("OpCode_SyncGameInstance", "Success");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("quiz event 15", output.ToString());
-            Assert.Contains("No Lua handler for event code 16", output.ToString());
-            Assert.Contains("No Lua handler for operation code 40", output.ToString());
+            });
+            Assert.Contains("quiz event 15", output);
+            Assert.Contains("No Lua handler for event code 16", output);
+            Assert.Contains("No Lua handler for operation code 40", output);
         }
     }
 

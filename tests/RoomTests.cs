@@ -16,22 +16,6 @@ public class RoomTests
 
     private static IRtcEngine Engine => Find("AgoraController").GetComponent<AgoraController>().rtcEngine;
 
-    private static string Captured(Action run)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            run();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     [Fact]
     public void J12_EnteringTheRoomOpensMainPanelSpawnsTheOwnAvatarAndAsksForTheRoom()
     {
@@ -346,6 +330,10 @@ public class RoomTests
 
             Click(grid.Find("2/Unlock(Button)"));
             Assert.Equal("50を使用してアンロックしますか？", Text(main, "hintInfo"));
+            PhotonEnginePeer.GetInstance().myselfPlayerInfo.Point = 49;
+            main.OnYesButton();
+            Assert.Null(LastSent("OpCode_PointCalculate"));
+            PhotonEnginePeer.GetInstance().myselfPlayerInfo.Point = 100;
             main.OnYesButton();
             var sent = LastSent("OpCode_PointCalculate");
             Assert.Equal(2, Value(sent, "ReactionID"));
@@ -429,10 +417,12 @@ public class RoomTests
     {
         using (var game = new GameSession())
         {
+            var saved = new SettingData { friendRequest = 1, message = 1, characterName = 1, allVolume = 70, micVolume = 35, streamingVolume = 60, seVolume = 60, viewAngle = 60 };
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "settingData.fun"), JsonConvert.SerializeObject(saved));
             game.EnterRoom(gameManager: true, Other(8, "bob", agoraUid: "555"), Other(9, "carol", agoraUid: "556"));
             Assert.Equal("live01", Engine.ChannelName);
-            Assert.Equal(60, Engine.RecordingSignalVolume);
-            Assert.Equal(60, Engine.PlaybackSignalVolume);
+            Assert.Equal(35, Engine.RecordingSignalVolume);
+            Assert.Equal(70, Engine.PlaybackSignalVolume);
             Assert.False(Engine.LocalAudioEnabled);
             var mic = Find("MainPanel(Clone)/SizeChangeEntityTop/MicButton").GetComponent<MicController>();
             mic.OnTalkButton();
