@@ -23,7 +23,7 @@ namespace ExitGames.Client.Photon
         public string NetworkSimulationSettings { get; private set; }
         public int RoundTripTime { get; private set; }
         public int RoundTripTimeVariance { get; private set; }
-        public int TimePingInterval { get; set; }
+        public int TimePingInterval { get; private set; }
         public int TimestampOfLastSocketReceive { get; private set; }
         public long TrafficStatsElapsedMs { get; private set; }
 

@@ -15,7 +15,7 @@ namespace UnityEngine
                 var behaviour = this as MonoBehaviour;
                 if (behaviour == null || !go.InScene || !go.activeInHierarchy) return;
                 if (value) Engine.Wake(new System.Collections.Generic.List<Component> { behaviour });
-                else behaviour.Disable();
+                else behaviour.Disable(false);
             }
         }
     }

@@ -65,10 +65,10 @@ namespace UnityEngine
                 .SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
         }
 
-        private static List<MonoBehaviour> Running()
+        private static List<MonoBehaviour> Running(bool enabledOnly = true)
         {
             return roots.ToList().SelectMany(r => Behaviours(r, true))
-                .Where(b => b.awoken && b.enabled && !b.destroyed).ToList();
+                .Where(b => b.awoken && (b.enabled || !enabledOnly) && !b.destroyed).ToList();
         }
 
         private static void Each(List<MonoBehaviour> behaviours, string message)
@@ -100,7 +100,7 @@ namespace UnityEngine
             Each(running, "Update");
 
             foreach (Action action in due) action();
-            foreach (MonoBehaviour behaviour in Running())
+            foreach (MonoBehaviour behaviour in Running(false))
             {
                 foreach (Coroutine coroutine in behaviour.coroutines.ToList())
                 {

@@ -43,9 +43,12 @@ namespace UnityEngine
             }
         }
 
-        internal void Disable()
+        /// <summary>
+        /// Deactivating the object stops the coroutines; disabling the script alone does not.
+        /// </summary>
+        internal void Disable(bool stopCoroutines = true)
         {
-            coroutines.Clear();
+            if (stopCoroutines) coroutines.Clear();
             if (!enabledState) return;
             enabledState = false;
             Send("OnDisable");
