@@ -5,14 +5,6 @@ using UnityEngine;
 
 namespace agora_gaming_rtc
 {
-    public delegate void JoinChannelSuccessHandler(string channelName, uint uid, int elapsed);
-
-    public delegate void LeaveChannelHandler(RtcStats stats);
-
-    public delegate void SDKWarningHandler(int warn, string msg);
-
-    public delegate void SDKErrorHandler(int error, string msg);
-
     public class IRtcEngine
     {
         private static IRtcEngine instance;

@@ -10,14 +10,4 @@ namespace Cinemachine
         public AxisState m_XAxis;
         public AxisState m_YAxis;
     }
-
-    public struct LensSettings
-    {
-        public float FieldOfView;
-    }
-
-    public struct AxisState
-    {
-        public float m_MaxSpeed;
-    }
 }

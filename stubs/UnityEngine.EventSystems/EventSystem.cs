@@ -2,17 +2,6 @@
 // is current.
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour
-    {
-    }
-
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }

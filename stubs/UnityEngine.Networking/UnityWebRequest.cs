@@ -1,11 +1,8 @@
 // Stand-in for the Unity engine: UnityWebRequest doing a real HTTP GET on a worker thread, with
-// progress, isDone and error; DownloadHandlerBuffer keeps the text, DownloadHandlerFile writes the
-// file (making its folders). The worker is a foreground thread, so a started download ends before
-// the process does.
-using System;
+// progress, isDone and error, handing the body to its download handler. The worker is a foreground
+// thread, so a started download ends before the process does.
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading;
 
 namespace UnityEngine.Networking
@@ -76,45 +73,6 @@ namespace UnityEngine.Networking
                 operation.isDone = true;
             }).Start();
             return operation;
-        }
-    }
-
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-    }
-
-    public class DownloadHandler
-    {
-        protected byte[] received = new byte[0];
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(received); }
-        }
-
-        internal virtual void Receive(byte[] data)
-        {
-            received = data;
-        }
-    }
-
-    public class DownloadHandlerBuffer : DownloadHandler
-    {
-    }
-
-    public class DownloadHandlerFile : DownloadHandler
-    {
-        private readonly string path;
-
-        public DownloadHandlerFile(string path)
-        {
-            this.path = path;
-        }
-
-        internal override void Receive(byte[] data)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            File.WriteAllBytes(path, data);
         }
     }
 }

@@ -2,11 +2,6 @@
 // scene's objects (but those kept by DontDestroyOnLoad) go, then the host's scene is built.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-    }
-
     public class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex)

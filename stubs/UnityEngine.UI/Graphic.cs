@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the UI graphics Text and Image, keeping what is set; no rendering.
+// Stand-in for the Unity engine: Graphic, the base of the UI graphics, keeping what is set; no
+// rendering.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -6,17 +7,5 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-    }
-
-    public class Text : Graphic
-    {
-        public string text = "";
-        public int fontSize = 14;
-    }
-
-    public class Image : Graphic
-    {
-        public Sprite sprite;
-        public float fillAmount = 1;
     }
 }

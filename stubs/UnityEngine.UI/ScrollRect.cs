@@ -11,9 +11,4 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition;
         public float horizontalNormalizedPosition;
     }
-
-    public class HorizontalLayoutGroup : UIBehaviour
-    {
-        public float spacing;
-    }
 }

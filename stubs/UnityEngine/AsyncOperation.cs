@@ -37,9 +37,4 @@ namespace UnityEngine
             completedHandlers?.Invoke(this);
         }
     }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
 }

@@ -1,14 +1,10 @@
-// Stand-in for the Unity engine: Coroutine and the yield instructions it waits on (null or any other
+// Stand-in for the Unity engine: Coroutine, and how it waits on what it yields (null or any other
 // value: one frame; WaitForSeconds; an AsyncOperation until done; a nested IEnumerator or Coroutine).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -68,30 +64,5 @@ namespace UnityEngine
             }
             finished = true;
         }
-    }
-
-    public class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
-
-    public class WaitForSecondsRealtime : WaitForSeconds
-    {
-        public WaitForSecondsRealtime(float time) : base(time)
-        {
-        }
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 }

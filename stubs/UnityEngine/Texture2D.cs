@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Texture and Texture2D, keeping the picture's bytes and size
+// Stand-in for the Unity engine: Texture2D, keeping the picture's bytes and size
 // (System.Drawing decodes and encodes PNG); no rendering.
 using System;
 using System.Drawing;
@@ -7,12 +7,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
     public class Texture2D : Texture
     {
         private byte[] data;

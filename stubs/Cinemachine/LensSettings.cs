@@ -1,0 +1,9 @@
+// Stand-in for Cinemachine: LensSettings.
+
+namespace Cinemachine
+{
+    public struct LensSettings
+    {
+        public float FieldOfView;
+    }
+}

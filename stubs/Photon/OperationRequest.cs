@@ -1,0 +1,11 @@
+// Stand-in for the Photon client library (ExitGames.Client.Photon): OperationRequest.
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon
+{
+    public class OperationRequest
+    {
+        public byte OperationCode;
+        public Dictionary<byte, object> Parameters;
+    }
+}

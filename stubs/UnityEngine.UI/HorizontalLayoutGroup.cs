@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: HorizontalLayoutGroup.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class HorizontalLayoutGroup : UIBehaviour
+    {
+        public float spacing;
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: WaitForEndOfFrame.
+
+namespace UnityEngine
+{
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: YieldInstruction.
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+}
