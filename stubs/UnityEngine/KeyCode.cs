@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         Return,
         Tab,
         Escape,
@@ -13,6 +12,5 @@ namespace UnityEngine
         R,
         Mouse0,
         Mouse1,
-        Mouse2,
     }
 }
