@@ -223,8 +223,8 @@ public sealed class GameSession : IDisposable
         foreach (string child in children)
         {
             string[] parts = child.Split(':');
-            GameObject made = PrefabBuilder.Child(root.transform, parts[0], parts.Skip(1).Select(t => typeof(Button).Assembly.GetType("UnityEngine.UI." + t) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + t)).ToArray());
-            if (parts[0].Contains("/")) throw new ArgumentException(child);
+            Assembly engine = typeof(GameObject).Assembly;
+            PrefabBuilder.Child(root.transform, parts[0], parts.Skip(1).Select(t => engine.GetType("UnityEngine.UI." + t) ?? engine.GetType("UnityEngine." + t)).ToArray());
         }
         return root;
     }

@@ -19,11 +19,7 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, true)
-        {
-        }
-
-        internal GameObject(string name, bool track)
+        public GameObject(string name)
         {
             this.name = name;
             transformValue = new RectTransform { go = this };

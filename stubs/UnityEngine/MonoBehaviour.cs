@@ -24,10 +24,7 @@ namespace UnityEngine
             {
                 if (!messages.TryGetValue(key, out method))
                 {
-                    for (Type type = GetType(); method == null && type != typeof(MonoBehaviour); type = type.BaseType)
-                    {
-                        method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    }
+                    method = FindMethod(message);
                     messages[key] = method;
                 }
             }
@@ -65,12 +62,20 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
+            return StartCoroutine((IEnumerator)FindMethod(methodName).Invoke(this, null));
+        }
+
+        /// <summary>
+        /// The most derived method of that name taking no argument, private ones of base classes too.
+        /// </summary>
+        private MethodInfo FindMethod(string name)
+        {
             MethodInfo method = null;
             for (Type type = GetType(); method == null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
-                method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             }
-            return StartCoroutine((IEnumerator)method.Invoke(this, null));
+            return method;
         }
     }
 }

@@ -127,7 +127,7 @@ namespace UnityEngine
 
         private static GameObject CloneObject(GameObject source, Dictionary<Object, Object> map, List<Component> created)
         {
-            var clone = new GameObject(source.name, false);
+            var clone = new GameObject(source.name);
             clone.activeSelfValue = source.activeSelfValue;
             clone.tag = source.tag;
             map[source] = clone;
