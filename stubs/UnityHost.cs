@@ -33,6 +33,12 @@ namespace UnityEngine
             else Input.held.Remove(key);
         }
 
+        /// <summary>The object under the mouse, which a ray from the camera hits; null for none.</summary>
+        public static void PointAt(GameObject target)
+        {
+            Engine.underPointer = target;
+        }
+
         public static void SetAxis(string axisName, float value)
         {
             Input.axes[axisName] = value;

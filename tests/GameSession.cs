@@ -325,9 +325,9 @@ public sealed class GameSession : IDisposable
         avatar.AddComponent<CharacterController>();
         var controller = avatar.AddComponent<Character01Controller>();
         avatar.AddComponent<SpatialAudio>();
-        GameObject userCanvas = PrefabBuilder.Child(avatar.transform, "UserCanvas");
+        GameObject userCanvas = PrefabBuilder.Child(avatar.transform, "UserCanvas", typeof(Collider));
+        userCanvas.tag = "UsernamePanel";
         GameObject nameTag = PrefabBuilder.Child(userCanvas.transform, "Username", typeof(Text));
-        nameTag.tag = "UsernamePanel";
         PrefabBuilder.Set(avatar.GetComponent<CameraLookAt>(), "userCanvas", userCanvas.transform);
         GameObject rig = PrefabBuilder.Child(avatar.transform, "CM FreeLook1", typeof(CinemachineFreeLook));
         controller.userCamera = rig.transform;

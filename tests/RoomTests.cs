@@ -84,6 +84,13 @@ public class RoomTests
             game.Until(() => Sent("OpCode_SyncAnimation").Any(s => (float)Value(s, "Speed") == 1), "the speed sent");
 
             UnityHost.SetAxis("Vertical", 0);
+            UnityHost.SetAxis("Horizontal", 1);
+            Vector3 before = me.position;
+            game.Frames(30);
+            Assert.Equal(90, me.eulerAngles.y, 0);
+            Assert.True(me.position.x - before.x > 1f);
+            Assert.Equal(before.z, me.position.z, 0);
+            UnityHost.SetAxis("Horizontal", 0);
             game.Frames();
             Assert.False(SoundController.GetInstance().GetComponent<AudioSource>().isPlaying);
             Transform reaction = Find("MainPanel(Clone)/GridLayout/1/ReactionClick(Button)").transform;
@@ -121,12 +128,17 @@ public class RoomTests
             Transform bubble = Players.Find("8/PublicChatText");
             Assert.True(bubble.gameObject.activeSelf);
             Assert.Equal("hi all", bubble.GetComponent<Text>().text);
+            Assert.False(Players.Find("8/8/Username").gameObject.activeSelf);
+            game.Until(() => !bubble.gameObject.activeSelf, "the bubble hidden");
+            Assert.True(Players.Find("8/8/Username").gameObject.activeSelf);
+            game.Raise("EventCode_PublicMessage", "Username", "Bob: ", "PublicMessage", "again", "UserID", 8);
+            Assert.Equal("again", bubble.GetComponent<Text>().text);
 
             chat.OnHideButton();
             game.Raise("EventCode_PublicMessage", "Username", "Bob: ", "PublicMessage", "later", "UserID", 8);
             Assert.Equal("Bob: later", MessageController.GetInstance().tempPublicChannelChatText.ToString());
             Panel<MainPanel>("MainPanel").OnChatButton();
-            Assert.Equal("Bob: hi allBob: later", Panel<MainChatPanel>("MainChatPanel").publicChannelChatText.text);
+            Assert.Equal("Bob: hi allBob: againBob: later", Panel<MainChatPanel>("MainChatPanel").publicChannelChatText.text);
 
             GameManager.GetInstance().settingData.message = 0;
             game.Raise("EventCode_PublicMessage", "Username", "Bob: ", "PublicMessage", "dropped", "UserID", 8);
@@ -220,8 +232,8 @@ public class RoomTests
         using (var game = new GameSession())
         {
             game.EnterRoom(false, Other(8, "bob"));
-            UIManager.Instance.userIDstr = "8";
-            UIManager.Instance.PushPanel("UserInfoPanel");
+            UnityHost.PointAt(Players.Find("8/8").gameObject);
+            UnityHost.PressKey(KeyCode.Mouse1);
             game.Frames();
             Assert.Equal(8, Value(LastSent("OpCode_LoadOtherInfo"), "UserID"));
             PlayerInfo bobInfo = Profile(8, "Bob");
@@ -428,6 +440,9 @@ public class RoomTests
             mic.OnTalkButton();
             Assert.True(Engine.LocalAudioEnabled);
             mic.OnTalkButton();
+            Assert.False(Engine.LocalAudioEnabled);
+            mic.OnTalkButton();
+            game.Raise("EventCode_GmCommandUserManager", "GmCommandUserManager", Main.GetInstance().gmCodeCollectionDict["Voice"], "IsTrueOrFalse", false);
             Assert.False(Engine.LocalAudioEnabled);
 
             game.Raise("EventCode_SyncPosition", "PlayerDataList", JsonConvert.SerializeObject(new[] { Other(8, "bob", x: 4), Other(9, "carol", x: -20) }));

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, GameObject> bundleObjects = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         internal static readonly List<Action> nextFrame = new List<Action>();
         internal static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
+        internal static GameObject underPointer;
         internal static int buildingAssets;
         internal static int activeScene = -1;
         internal static int pendingScene = -1;
@@ -202,6 +203,7 @@ namespace UnityEngine
             nextFrame.Clear();
             operations.Clear();
             activeScene = pendingScene = -1;
+            underPointer = null;
             quit = false;
             Time.time = Time.deltaTime = 0;
             Input.Reset();

@@ -52,10 +52,11 @@ namespace UnityEngine
         {
             if (activeSelfValue == value) return;
             bool wasActive = activeInHierarchy;
+            List<MonoBehaviour> wereActive = Engine.Behaviours(this, true).ToList();
             activeSelfValue = value;
             if (!InScene || wasActive == activeInHierarchy) return;
             if (value) Engine.Wake(Engine.Behaviours(this, false).Cast<Component>().ToList());
-            else foreach (MonoBehaviour behaviour in Engine.Behaviours(this, true)) behaviour.Disable();
+            else foreach (MonoBehaviour behaviour in wereActive) behaviour.Disable();
         }
 
         public bool CompareTag(string tag)
