@@ -27,13 +27,19 @@ public sealed class GameSession : IDisposable
 
     public GameSession(bool installAssets = true, string serverRoot = null)
     {
-        ResetStatics();
-        UnityHost.SetPaths(PlayerPath, Path.Combine(PlayerPath, "StreamingAssets"), Path.Combine(PlayerPath, "PersistentData"));
+        Restart();
         Directory.CreateDirectory(Application.persistentDataPath);
         if (installAssets) CopyFolder(Path.Combine(RepoRoot, "StreamingAssetsWIN"), Application.streamingAssetsPath);
         Server = new AssetServer(serverRoot ?? RepoRoot);
         Environment.SetEnvironmentVariable("COMPANY_DOWNLOAD_PATH", Server.Url + "StreamingAssetsWIN/");
         Environment.SetEnvironmentVariable("PHOTON_SERVER_ADDRESS", "127.0.0.1:5055");
+    }
+
+    /// <summary>A new start of the game, as after quitting: the player's folders stay.</summary>
+    public void Restart()
+    {
+        ResetStatics();
+        UnityHost.SetPaths(PlayerPath, Path.Combine(PlayerPath, "StreamingAssets"), Path.Combine(PlayerPath, "PersistentData"));
         Program.RegisterFirstScreens();
         RegisterPanels();
         RegisterRoom();

@@ -51,6 +51,8 @@ public class HomeTests
             Assert.Equal(new[] { "Alice", "Tokyo", "Hi" }, fields.Select(f => f.text));
             Assert.Equal("1990-04-01", Text(info, "birthdayText"));
             Assert.Equal("2", Text(info, "friendAmountText"));
+            FileDialog.Answer(null);
+            info.OnIconChangeButton();
             info.OnBackButton();
             Assert.Null(LastSent("OpCode_ChangeMyInfo"));
 
@@ -66,6 +68,10 @@ public class HomeTests
             FileDialog.Answer(null);
             info.OnRaceCarChangeButton();
             Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "RaceCar.png")));
+            FileDialog.Answer(picture);
+            info.OnRaceCarChangeButton();
+            FileDialog.Answer(picture);
+            info.OnRacerChangeButton();
             fields[0].text = "Alicia";
             Get<Toggle>(info, "birthdayToggle").isOn = true;
             info.OnBackButton();
@@ -78,6 +84,14 @@ public class HomeTests
             Assert.Equal(File.ReadAllBytes(picture), (byte[])Value(sent, "Icon"));
             Assert.Equal("Alicia", Text(Panel<HomePanel>("HomePanel"), "playerNameText"));
             Assert.Equal(5, Get<Image>(Panel<HomePanel>("HomePanel"), "backgroundImage").sprite.texture.width);
+
+            game.Restart();
+            game.LogIn();
+            var home = Panel<HomePanel>("HomePanel");
+            Assert.Equal(new[] { 5, 5 }, new[] { "racerImage", "raceCarImage" }.Select(image => Get<Image>(home, image).sprite.texture.width));
+            home.OnIconButton();
+            game.Frames();
+            Assert.Equal(new[] { 5, 5 }, new[] { "racerImage", "raceCarImage" }.Select(image => Get<Image>(Panel<MyInfoPanel>("MyInfoPanel"), image).sprite.texture.width));
         }
     }
 

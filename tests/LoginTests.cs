@@ -73,13 +73,17 @@ public class LoginTests
             game.Frames();
             Assert.True(Get<Button>(register, "registerButton").interactable);
 
-            Transform years = Find("RegisterPanel(Clone)").transform.Find("DatePickerGroup/YearPicker/GridLayout");
+            Transform group = Find("RegisterPanel(Clone)").transform.Find("DatePickerGroup");
+            group.GetComponent<DatePickerGroup>().OnDateButton(0);
+            Transform years = group.Find("YearPicker/GridLayout");
             Click(years.Find((DateTime.Today.Year - 10).ToString()));
             game.Frames();
             Assert.False(Get<Button>(register, "registerButton").interactable);
             Click(years.Find("1995"));
             game.Frames();
             Assert.True(Get<Button>(register, "registerButton").interactable);
+            group.GetComponent<DatePickerGroup>().OnDateButton(1);
+            Assert.Equal(12, group.Find("MonthPicker/GridLayout").childCount);
 
             register.OnRegisterButton();
             var sent = LastSent("OpCode_Register");

@@ -53,7 +53,7 @@ public class DatePicker : MonoBehaviour
             GameObject newObject = Instantiate(dateItem, gridLayout);
             newObject.SetActive(true);
             newObject.name = value.ToString();
-            newObject.GetComponentInChildren<Text>().text = value.ToString();
+            newObject.GetComponentInChildren<Text>(true).text = value.ToString();
             int pickedValue = value;
             newObject.GetComponent<Button>().onClick.AddListener(() => OnDatePicked(pickedValue));
             dateItemList.Add(newObject);

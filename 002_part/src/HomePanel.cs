@@ -181,6 +181,8 @@ public class HomePanel : MonoBehaviour, IPanelBase
         this.gameObject.SetActive(true);
         OnSizeValueChangeAction += this.OnSizeValueChange;
         FileManager.ReadImage(backgroundImage, "Background.png", FileManager.MySaveAndReadPath.streamingAssetsPath);
+        FileManager.ReadImage(racerImage, "Racer.png", FileManager.MySaveAndReadPath.streamingAssetsPath);
+        FileManager.ReadImage(raceCarImage, "RaceCar.png", FileManager.MySaveAndReadPath.streamingAssetsPath);
 
         playerInfo = PhotonEnginePeer.GetInstance().myselfPlayerInfo;
         if (playerInfo != null)

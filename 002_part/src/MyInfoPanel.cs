@@ -132,8 +132,9 @@ public class MyInfoPanel : MonoBehaviour, IPanelBase
         isAlive = true;
         thread.Start();
         // The icon is only staged in tempIcon; it is sent when the panel is left through
-        // OnBackButton.
-        FileManager.OpenExistFile(iconImage, out tempIcon, FileManager.FileType.Icon);
+        // OnBackButton. A cancelled dialog (an empty array) keeps the staged one.
+        FileManager.OpenExistFile(iconImage, out binary, FileManager.FileType.Icon);
+        tempIcon = binary.Length > 0 ? binary : tempIcon;
         isAlive = false;
     }
 
@@ -250,6 +251,8 @@ public class MyInfoPanel : MonoBehaviour, IPanelBase
             birthplaceToggle.isOn = playerInfo.BirthplaceNotShow == 1 ? true : false;
         }
         FileManager.ReadImage(backgroundImage, "Background.png", FileManager.MySaveAndReadPath.streamingAssetsPath);
+        FileManager.ReadImage(racerImage, "Racer.png", FileManager.MySaveAndReadPath.streamingAssetsPath);
+        FileManager.ReadImage(raceCarImage, "RaceCar.png", FileManager.MySaveAndReadPath.streamingAssetsPath);
     }
 
     public void OnExit()
