@@ -19,9 +19,8 @@ public class DownloadRuleTests
     [Fact]
     public void ANewVersionFetchesChangedAndNewFilesDeletesRemovedOnesAndRefusesPathsOutside()
     {
-        string served = Path.Combine(Path.GetTempPath(), "served-" + System.Guid.NewGuid().ToString("N"));
-        string assets = Path.Combine(served, "StreamingAssetsWIN");
-        CopyFolder(Path.Combine(RepoRoot, "StreamingAssetsWIN"), assets);
+        string assets;
+        string served = CopyOfServed(out assets);
         File.AppendAllText(Path.Combine(assets, "lua/Main.lua"), "\n-- 1.0.1\n");
         Directory.CreateDirectory(Path.Combine(assets, "news"));
         File.WriteAllText(Path.Combine(assets, "news/Extra.txt"), "new");
@@ -31,7 +30,7 @@ public class DownloadRuleTests
             .Where(l => !l.StartsWith("json/ReactionData.json"))
             .Select(l => l.StartsWith("lua/Main.lua") ? "lua/Main.lua," + new FileInfo(Path.Combine(assets, "lua/Main.lua")).Length : l))
             .Concat(new[] { "news/Extra.txt,3", "../outside.txt,3" });
-        File.WriteAllText(Path.Combine(assets, "assetDatas.txt"), string.Join("\n", newList));
+        File.WriteAllText(Path.Combine(assets, "assetDatas.txt"), string.Join("\r\n", newList) + "\r\n");
         using (var game = new GameSession(serverRoot: served))
         {
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
@@ -46,6 +45,67 @@ public class DownloadRuleTests
             game.Until(() => File.ReadLines(Path.Combine(Application.streamingAssetsPath, "assetDatas.txt")).First() == "1.0.1", "the saved list");
         }
         Directory.Delete(served, true);
+    }
+
+    [Fact]
+    public void AFolderWithoutTheListIsClearedAndEverythingFetched()
+    {
+        using (var game = new GameSession(installAssets: false))
+        {
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "old.txt"), "old");
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+            game.Until(() => Find("DownloadPanel(Clone)/ComfirmLineImage") != null, "the download confirmation");
+            Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "old.txt")));
+            Assert.Equal(File.ReadAllLines(Path.Combine(RepoRoot, "StreamingAssetsWIN/assetDatas.txt")).Length - 1, DownloadController.GetInstance().taskCount);
+        }
+    }
+
+    [Fact]
+    public void AFailedDownloadIsLoggedAndNotTakenForSuccess()
+    {
+        string assets;
+        string served = CopyOfServed(out assets);
+        File.AppendAllText(Path.Combine(assets, "assetDatas.txt"), "missing.txt,3\n");
+        using (var game = new GameSession(installAssets: false, serverRoot: served))
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+            game.Until(() => Find("DownloadPanel(Clone)/ComfirmLineImage") != null, "the download confirmation");
+            Panel<DownloadPanel>("DownloadPanel").OnYesButton();
+            string output = Captured(() => game.Until(() => DownloadController.GetInstance().requestURLQueue.Count == 0, "the last request started"));
+            output += Captured(() => Wait(game));
+            Assert.Contains("404", output);
+            Assert.Null(Panel<LoginPanel>("LoginPanel"));
+            Assert.False(File.Exists(Path.Combine(Application.streamingAssetsPath, "assetDatas.txt")));
+        }
+        File.Delete(Path.Combine(assets, "assetDatas.txt"));
+        using (var game = new GameSession(installAssets: false, serverRoot: served))
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+            string output = Captured(() => Wait(game));
+            Assert.Contains("404", output);
+            Assert.Equal(0, DownloadController.GetInstance().taskCount);
+        }
+        Directory.Delete(served, true);
+    }
+
+    /// <summary>A copy of what the asset server serves, for a test to change; returns its root.</summary>
+    private static string CopyOfServed(out string assets)
+    {
+        string served = Path.Combine(Path.GetTempPath(), "served-" + System.Guid.NewGuid().ToString("N"));
+        assets = Path.Combine(served, "StreamingAssetsWIN");
+        CopyFolder(Path.Combine(RepoRoot, "StreamingAssetsWIN"), assets);
+        return served;
+    }
+
+    /// <summary>Half a second of frames, time for an answer of the asset server.</summary>
+    private static void Wait(GameSession game)
+    {
+        for (int i = 0; i < 50; i++)
+        {
+            game.Frames();
+            System.Threading.Thread.Sleep(10);
+        }
     }
 
     [Fact]

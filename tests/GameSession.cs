@@ -155,9 +155,16 @@ public sealed class GameSession : IDisposable
         Respond("OpCode_BlackList", "Success", "ReadBlackList", JsonConvert.SerializeObject(new[] { new BlackList { otherID = 42, playername = "Mallory" } }));
     }
 
-    /// <summary>Goes from HomePanel through the live and avatar choice into the room, and answers
-    /// the room's first requests: other players, friends, no stream.</summary>
+    /// <summary>Walks into the room and answers its first requests.</summary>
     public void EnterRoom(bool gameManager = false, params PlayerData[] others)
+    {
+        WalkIntoRoom(gameManager);
+        AnswerRoom(others);
+    }
+
+    /// <summary>Goes from HomePanel through the live and avatar choice into the room, until it asks
+    /// for the room's players.</summary>
+    public void WalkIntoRoom(bool gameManager)
     {
         LogIn(gameManager);
         Panel<HomePanel>("HomePanel").OnNextButton();
@@ -168,6 +175,11 @@ public sealed class GameSession : IDisposable
         Find("SelectAvatarPanel(Clone)").transform.Find("GridLayout/Avatar01").GetComponent<Button>().onClick.Invoke();
         Panel<SelectAvatarPanel>("SelectAvatarPanel").OnNextButton();
         Until(() => LastSent("OpCode_SyncOtherPlayers") != null, "the room's requests");
+    }
+
+    /// <summary>Answers the room's first requests: other players, friends, no stream.</summary>
+    public void AnswerRoom(params PlayerData[] others)
+    {
         var players = new List<PlayerData> { new PlayerData { UserID = MyUserID, Username = "alice", PlayerName = "Alice", Avatar = "Avatar01" } };
         players.AddRange(others);
         Respond("OpCode_SyncOtherPlayers", "Success", "PlayerDataList", JsonConvert.SerializeObject(players));

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common;
+using ExitGames.Client.Photon;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,8 +62,12 @@ public class HomeTests
             game.Frames();
             string picture = Path.Combine(game.PlayerPath, "picked.png");
             File.WriteAllBytes(picture, Picture(5, 4));
+            Peer.ServerResponds(new OperationResponse { OperationCode = Code("OpCode_LoadAvatarAndReaction"), Parameters = new Dictionary<byte, object> { { Param("LoadAvatar"), "[1,2]" }, { Param("LoadReaction"), "[1]" } } });
             FileDialog.Answer(picture);
             info.OnIconChangeButton();
+            Assert.Equal(new[] { 1 }, PhotonEnginePeer.GetInstance().myAvatarList);
+            game.Frames();
+            Assert.Equal(new[] { 1, 2 }, PhotonEnginePeer.GetInstance().myAvatarList);
             Assert.Equal(5, Get<Image>(info, "iconImage").sprite.texture.width);
             FileDialog.Answer(picture);
             info.OnBackgroundChangeButton();

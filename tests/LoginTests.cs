@@ -63,6 +63,9 @@ public class LoginTests
             game.Frames();
 
             var register = Panel<RegisterPanel>("RegisterPanel");
+            UnityHost.PressKey(KeyCode.Return);
+            game.Frames();
+            Assert.Null(LastSent("OpCode_Register"));
             InputField[] fields = Get<InputField[]>(register, "inputFields");
             string[] values = { "dave", "dave@example.com", "pw", "Osaka", "Hello" };
             for (int i = 0; i < values.Length; i++) fields[i].text = values[i];
@@ -146,6 +149,9 @@ public class LoginTests
             Assert.Equal("alice@example.com", Value(LastSent("OpCode_ResetPassword"), "EmailAddress"));
             Assert.Equal("30", Text(panel, "text"));
             Assert.False(Get<Button>(panel, "sendButton").interactable);
+            UnityHost.PressKey(KeyCode.Return);
+            game.Frames();
+            Assert.Single(Sent("OpCode_ResetPassword"));
             for (int i = 0; i < 29; i++) UnityHost.RunFrame(1f);
             Assert.False(Get<Button>(panel, "sendButton").interactable);
             UnityHost.RunFrame(1f);

@@ -73,9 +73,8 @@ public class LuaAndScreenTests
             var panel = new GameObject("panel");
             OnScreenSizeChange.OnGUI(960, 540, panel);
             Assert.Equal(new Vector3(0.5f, 0.5f, 1), panel.transform.localScale);
-            panel.transform.localScale = new Vector3(2, 2, 2);
             OnScreenSizeChange.OnGUI(1920, 1080, panel);
-            Assert.Equal(new Vector3(2, 2, 2), panel.transform.localScale);
+            Assert.Equal(new Vector3(1, 1, 1), panel.transform.localScale);
         }
     }
 }

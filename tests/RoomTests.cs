@@ -41,11 +41,13 @@ public class RoomTests
     {
         using (var game = new GameSession())
         {
-            game.EnterRoom(gameManager: true, Other(8, "bob"));
-            Assert.Equal("BOB", Players.Find("8/8/Username").GetComponent<Text>().text);
+            game.WalkIntoRoom(gameManager: true);
             game.Raise("EventCode_NewPlayer", "SelectedAvatar", JsonConvert.SerializeObject(Other(9, "carol")));
             Assert.NotNull(Players.Find("9"));
-            Assert.Equal(new[] { 8, 9 }, PhotonEnginePeer.GetInstance().gmUserItemList.Select(u => u.userID));
+            game.AnswerRoom(Other(9, "carol"), Other(8, "bob"));
+            Assert.Equal("BOB", Players.Find("8/8/Username").GetComponent<Text>().text);
+            Assert.Single(Players.Cast<Transform>(), t => t.name == "9");
+            Assert.Equal(new[] { 9, 8 }, PhotonEnginePeer.GetInstance().gmUserItemList.Select(u => u.userID));
 
             var moved = Other(8, "bob", 3, 4);
             moved.RotationY = 90;
@@ -116,8 +118,9 @@ public class RoomTests
             chat.chatInput.text = "hello";
             chat.OnSendButton();
             Assert.Null(LastSent("OpCode_PublicMessageSend"));
+            UnityHost.PressKey(KeyCode.Return);
             for (int i = 0; i < 30; i++) game.Frames();
-            var sent = LastSent("OpCode_PublicMessageSend");
+            var sent = Assert.Single(Sent("OpCode_PublicMessageSend"));
             Assert.Equal("hello", Value(sent, "PublicMessage"));
             Assert.Contains("Alice", (string)Value(sent, "Username"));
             Assert.Equal(MyUserID, Value(sent, "UserID"));
@@ -182,6 +185,9 @@ public class RoomTests
             Assert.Equal("オフライン", bob.GetChild(2).GetComponent<Text>().text);
             game.Raise("EventCode_FriendOnLine", "FriendOnLineInform", "carol");
             Assert.Equal("接続中", carol.GetChild(2).GetComponent<Text>().text);
+            game.Respond("OpCode_OnLine", "Success", "ReadFriendList", JsonConvert.SerializeObject(new[] { new Friend { friendname = "bob" }, new Friend { friendname = "dave" } }));
+            Assert.Contains("hi bob", MessageController.GetInstance().friendMessageDictionary["bob"].friendMessage.ToString());
+            Assert.True(MessageController.GetInstance().friendMessageDictionary.ContainsKey("dave"));
         }
     }
 
@@ -500,6 +506,7 @@ public class RoomTests
             Assert.NotNull(Panel<HomePanel>("HomePanel"));
             Assert.Null(Panel<LoginPanel>("LoginPanel"));
             Assert.Empty(PhotonEnginePeer.GetInstance().playerDict);
+            Assert.DoesNotContain("Error", Captured(() => game.Raise("EventCode_FriendOnLine", "FriendOnLineInform", "bob")));
         }
     }
 

@@ -157,10 +157,10 @@ public class RuleTests
     }
 
     [Fact]
-    public void PartitonArraySplitsByTheThresholdAndAlwaysAddsTheRest()
+    public void PartitonArraySplitsByTheThresholdAndAddsTheRestWhenThereIsOne()
     {
         Assert.Equal(new[] { 3, 3, 3, 1 }, ArrayTool.PartitonArray(Enumerable.Range(0, 10).ToArray(), 3).Select(a => a.Length));
-        Assert.Equal(new[] { 3, 3, 0 }, ArrayTool.PartitonArray(Enumerable.Range(0, 6).ToArray(), 3).Select(a => a.Length));
+        Assert.Equal(new[] { 3, 3 }, ArrayTool.PartitonArray(Enumerable.Range(0, 6).ToArray(), 3).Select(a => a.Length));
         Assert.Throws<DivideByZeroException>(() => ArrayTool.PartitonArray(new int[1], 0));
     }
 

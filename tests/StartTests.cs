@@ -11,6 +11,8 @@ public class StartTests
         using (var game = new GameSession(installAssets: false))
         {
             SceneManagerLoad();
+            game.Until(() => DownloadController.GetInstance()?.taskCount > 0, "the list compared");
+            Assert.Null(GameSession.Find("DownloadPanel(Clone)/ComfirmLineImage"));
             game.Until(() => GameSession.Find("DownloadPanel(Clone)/ComfirmLineImage") != null, "the download confirmation");
             Assert.Equal(File.ReadAllLines(Path.Combine(GameSession.RepoRoot, "StreamingAssetsWIN/assetDatas.txt")).Length - 1, DownloadController.GetInstance().taskCount);
             GameSession.Panel<DownloadPanel>("DownloadPanel").OnYesButton();

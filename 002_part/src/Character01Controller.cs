@@ -40,12 +40,12 @@ public class Character01Controller : MonoBehaviour
         syncAnimationRequest = GameObject.Find("RequestsAndEventsController").GetComponent<SyncAnimationRequest>();
         syncPositionRequest = GameObject.Find("RequestsAndEventsController").GetComponent<SyncPositionRequest>();
         lastPosition = transform.position;
-        lastRotationY = transform.localRotation.y;
-        // Background loop polls every 30 ms and sends only on change. IsBackground keeps it from
-        // holding the process open.
+        lastRotationY = transform.eulerAngles.y;
+        // Background loop polls every 30 ms and sends only on change, until this character is
+        // destroyed. IsBackground keeps it from holding the process open.
         new Thread(() =>
         {
-            while (true)
+            while (this != null)
             {
                 SyncPosition();
                 SyncAnimation();

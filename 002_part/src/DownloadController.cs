@@ -74,8 +74,9 @@ public class DownloadController : SingletonMonobehaviourPeer<DownloadController>
         while (connectionCount < maxConnection && requestURLQueue.Count > 0)
         {
             var requestURL = requestURLQueue.Dequeue();
+            var fileName = fileNameQueue.Dequeue();
             connectionCount += 1;
-            UnityWebRequestTask unityWebRequestTask = new UnityWebRequestTask(requestURL);
+            UnityWebRequestTask unityWebRequestTask = new UnityWebRequestTask(requestURL, fileName);
             unityWebRequestTask.Start(() => { connectionCount--; });
         }
     }
@@ -107,9 +108,13 @@ public class UnityWebRequestTask : IAwaitable<byte[]>, IDispatchableTask
             unityActionBySending?.Invoke(uwr);
             yield return null;
         }
-        if (uwr.isDone == true) // isDone 가 종료됬다고 완전히 종료된게 아님
+        if (string.IsNullOrEmpty(uwr.error)) // isDone 은 실패해도 true 이므로 error 로 성공을 본다
         {
             unityActionByOnceEnd?.Invoke();
+        }
+        else
+        {
+            Debug.Log(uwr.error);
         }
     }
     // 파일 다운로드용

@@ -1,5 +1,5 @@
 using System;
-using System.Threading;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,13 +54,12 @@ public class DownloadPanel : MonoBehaviour, IPanelBase
     }
  
     /// <summary>
-    /// Waits 1.5 s on the calling thread, then replaces the check line with the Yes/No confirm
-    /// line.
+    /// Waits 1.5 s while frames go on, then replaces the check line with the Yes/No confirm line.
     /// </summary>
-    public void ShowComfirmLine()
+    public IEnumerator ShowComfirmLine()
     {
         Init();
-        Thread.Sleep(1500);
+        yield return new WaitForSeconds(1.5f);
         checkLineImage.SetActive(false);
         comfirmLineImage.SetActive(true);
     }

@@ -10,7 +10,7 @@ public class UpdateDownload : MonoBehaviour
 {
     private readonly string companyDownloadPath = System.Environment.GetEnvironmentVariable("COMPANY_DOWNLOAD_PATH") ?? "http://203.0.113.10:8080/StreamingAssetsWIN/";
     private readonly string personalDownloadPath = System.Environment.GetEnvironmentVariable("PERSONAL_DOWNLOAD_PATH") ?? "http://203.0.113.11:8080/StreamingAssetsWIN/";
-    private string assetDatasPath = Application.streamingAssetsPath + "/" + "assetDatas.txt";
+    private string assetDatasPath;
     private List<string> localAssetDataList;
     private DownloadPanel downloadPanel;
     private string downloadPath;
@@ -20,6 +20,7 @@ public class UpdateDownload : MonoBehaviour
     /// <returns></returns>
     private System.Collections.IEnumerator Start()
     {
+        assetDatasPath = Application.streamingAssetsPath + "/" + "assetDatas.txt";
         downloadPath = companyDownloadPath;
         downloadPanel = GetComponent<DownloadPanel>();
         if (!Directory.Exists(Application.streamingAssetsPath))
@@ -27,16 +28,17 @@ public class UpdateDownload : MonoBehaviour
             //流文件下载不存在，重新下载
             UnityWebRequest uwrAssetDatasCache = UnityWebRequest.Get(downloadPath + "assetDatas.txt");
             yield return uwrAssetDatasCache.SendWebRequest();
-            if (uwrAssetDatasCache.isDone)
+            if (string.IsNullOrEmpty(uwrAssetDatasCache.error))
             {
                 List<string> oriLines = uwrAssetDatasCache.downloadHandler.text.Split('\n').ToList();
                 for (int i = 0; i < oriLines.Count; i++)
                 {
-                    if (oriLines[i].Substring(oriLines[i].Length - 1, 1) == "\r")
+                    if (oriLines[i].EndsWith("\r"))
                     {
                         oriLines[i] = oriLines[i].Substring(0, oriLines[i].Length - 1);
                     }
                 }
+                oriLines.RemoveAll(line => line.Length == 0);
                 for (int i = 1; i < oriLines.Count; i++)
                 {
                     string[] temp = oriLines[i].Split(',');
@@ -46,7 +48,7 @@ public class UpdateDownload : MonoBehaviour
                     }
                     SingletonMonobehaviourPeer<DownloadController>.GetInstance().RegisterTask(downloadPath + temp[0], Application.streamingAssetsPath + "/" + temp[0], 1);
                 }
-                downloadPanel.ShowComfirmLine();
+                yield return downloadPanel.ShowComfirmLine();
             }
             else
             {
@@ -64,6 +66,7 @@ public class UpdateDownload : MonoBehaviour
                 {
                     string[] splitLocalFirData = File.ReadAllLines(assetDatasPath);
                     localAssetDataList = splitLocalFirData.ToList();
+                    localAssetDataList.RemoveAll(line => line.Length == 0);
                     isUpdate = true;
                     break;
                 }
@@ -72,16 +75,17 @@ public class UpdateDownload : MonoBehaviour
             {
                 UnityWebRequest uwrAssetDatasCache = UnityWebRequest.Get(downloadPath + "assetDatas.txt");
                 yield return uwrAssetDatasCache.SendWebRequest();
-                if (uwrAssetDatasCache.isDone)
+                if (string.IsNullOrEmpty(uwrAssetDatasCache.error))
                 {
                     List<string> oriDataLines = uwrAssetDatasCache.downloadHandler.text.Split('\n').ToList();
                     for (int i = 0; i < oriDataLines.Count; i++)
                     {
-                        if (oriDataLines[i].Substring(oriDataLines[i].Length - 1, 1) == "\r")
+                        if (oriDataLines[i].EndsWith("\r"))
                         {
                             oriDataLines[i] = oriDataLines[i].Substring(0, oriDataLines[i].Length - 1);
                         }
                     }
+                    oriDataLines.RemoveAll(line => line.Length == 0);
                     if (localAssetDataList[0] == oriDataLines[0])
                     {
                         SingletonMonobehaviourPeer<GameManager>.GetInstance().UpdateDownloadCallback();
@@ -129,7 +133,7 @@ public class UpdateDownload : MonoBehaviour
                                 SingletonMonobehaviourPeer<DownloadController>.GetInstance().RegisterTask(downloadPath + key, Application.streamingAssetsPath + "/" + key, 1);
                             }
                         }
-                        downloadPanel.ShowComfirmLine();
+                        yield return downloadPanel.ShowComfirmLine();
                     }
                 }
                 else
@@ -147,16 +151,17 @@ public class UpdateDownload : MonoBehaviour
                 }
                 UnityWebRequest uwrAssetDatasCache = UnityWebRequest.Get(downloadPath + "assetDatas.txt");
                 yield return uwrAssetDatasCache.SendWebRequest();
-                if (uwrAssetDatasCache.isDone)
+                if (string.IsNullOrEmpty(uwrAssetDatasCache.error))
                 {
                     List<string> oriLines = uwrAssetDatasCache.downloadHandler.text.Split('\n').ToList();
                     for (int i = 0; i < oriLines.Count; i++)
                     {
-                        if (oriLines[i].Substring(oriLines[i].Length - 1, 1) == "\r")
+                        if (oriLines[i].EndsWith("\r"))
                         {
                             oriLines[i] = oriLines[i].Substring(0, oriLines[i].Length - 1);
                         }
                     }
+                    oriLines.RemoveAll(line => line.Length == 0);
                     for (int i = 1; i < oriLines.Count; i++)
                     {
                         string[] temp = oriLines[i].Split(',');
@@ -166,7 +171,7 @@ public class UpdateDownload : MonoBehaviour
                         }
                         SingletonMonobehaviourPeer<DownloadController>.GetInstance().RegisterTask(downloadPath + temp[0], Application.streamingAssetsPath + "/" + temp[0], 1);
                     }
-                    downloadPanel.ShowComfirmLine();
+                    yield return downloadPanel.ShowComfirmLine();
                 }
                 else
                 {

@@ -31,8 +31,8 @@ public class FriendListRequest : RequestBase
         SingletonMonobehaviourPeer<PhotonEnginePeer>.GetInstance().friendStateDataList = JsonConvert.DeserializeObject<List<Friend>>(friendListDataJson);
         for (int i = 0; i < SingletonMonobehaviourPeer<PhotonEnginePeer>.GetInstance().friendStateDataList.Count; i++)
         {
-            // Dictionary.Add throws on a friend name already present, so a second friend-list
-            // response without clearing the message dictionary fails.
+            // A friend already present keeps the chat history gathered so far.
+            if (SingletonMonobehaviourPeer<MessageController>.GetInstance().friendMessageDictionary.ContainsKey(SingletonMonobehaviourPeer<PhotonEnginePeer>.GetInstance().friendStateDataList[i].friendname)) continue;
             SingletonMonobehaviourPeer<MessageController>.GetInstance().friendMessageDictionary.Add(SingletonMonobehaviourPeer<PhotonEnginePeer>.GetInstance().friendStateDataList[i].friendname, new FriendMessage() { friendMessage = new System.Text.StringBuilder(), isRead = true });
         }
     }

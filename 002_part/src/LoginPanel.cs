@@ -61,7 +61,7 @@ public class LoginPanel : MonoBehaviour, IPanelBase
     {
         InputCheckTool.TabCutPitchOn();
 
-        if (Input.GetKeyDown(KeyCode.Return))
+        if (Input.GetKeyDown(KeyCode.Return) && login.interactable)
         {
             OnLoginButton();
         }

@@ -68,7 +68,8 @@ public class MainChatPanel : MonoBehaviour, IPanelBase
 
     public void OnSendButton()
     {
-        if (chatInput.text != "")
+        // The field stays non-interactable while a message waits to be sent.
+        if (chatInput.text != "" && chatInput.interactable)
         {
             publicMessageRequest.username = "\n<color=white>" + PhotonEnginePeer.GetInstance().myselfPlayerInfo.PlayerName + "</color>: ";
             publicMessageRequest.pubilcMessage = chatInput.text;

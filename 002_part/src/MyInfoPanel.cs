@@ -61,8 +61,8 @@ public class MyInfoPanel : MonoBehaviour, IPanelBase
 
     public void OnBackgroundChangeButton()
     {
-        // While the blocking file dialog runs on the main thread, this background thread calls the
-        // peer service once a second, for as long as isAlive is true. Clearing isAlive after the
+        // While the blocking file dialog runs on the main thread, this background thread keeps the
+        // peer's connection alive once a second, for as long as isAlive is true. Clearing isAlive after the
         // dialog stops the loop within about a second.
         thread = new Thread(() =>
         {

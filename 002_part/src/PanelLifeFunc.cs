@@ -39,11 +39,11 @@ public class PanelLifeFunc: MonoBehaviour
         onDisable?.Invoke();
     }
     /// <summary>
-    /// On destroy every delegate is cleared, so onDestory subscribers are dropped here and never
-    /// invoked by this class.
+    /// On destroy the onDestory subscribers run, then every delegate is cleared.
     /// </summary>
     private void OnDestroy()
     {
+        onDestory?.Invoke();
         onStart = null;  
         onUpdate = null;
         onFixedUpdate = null;

@@ -91,6 +91,8 @@ public class PhotonEnginePeer : SingletonMonobehaviourPeer<PhotonEnginePeer>, IP
     //往服务器发送断开连接的请求
     private void OnDestroy()
     {
+        // A duplicate destroyed in Awake leaves the first instance's connection alone.
+        if (GetInstance() != this) return;
         photonPeer.Disconnect();
     }
 
@@ -108,9 +110,8 @@ public class PhotonEnginePeer : SingletonMonobehaviourPeer<PhotonEnginePeer>, IP
         //如果事件码小于该值，则说明事件在C#消息分发器中处理
         if (eventCode < SingletonMonobehaviourPeer<Main>.GetInstance().eventCodeDict["EventCode_QuizGameCommand"])
         {
-            // An event code with no registered handler gets no fallback here, so every C# event
-            // code needs a handler added first.
-            DictTool.GetValue(eventDict, eventCode).OnEvent(eventData);
+            // An event code with no handler registered in the current scene is dropped.
+            DictTool.GetValue(eventDict, eventCode)?.OnEvent(eventData);
         }
         else
         {
@@ -184,12 +185,13 @@ public class PhotonEnginePeer : SingletonMonobehaviourPeer<PhotonEnginePeer>, IP
 
 
     /// <summary>
-    /// Calls Service from another thread while Update also calls it on the main thread.
+    /// Keeps the connection alive from another thread while the main thread is blocked; responses
+    /// and events are still dispatched only by Service in Update, on the main thread.
     /// </summary>
     public void OnThreadCallService()
     {
         //该动作是在额外线程中实现的
-        photonPeer.Service();
+        photonPeer.SendAcksOnly();
     }
 
     private void DoDebug()

@@ -95,8 +95,9 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void OnNewPlayerEnterEvent(PlayerData playerData)
     {
-        // Dictionary.Add throws if this user ID is already present, so a repeated enter for the
-        // same user fails here.
+        // A user already entered (reported by both the enter event and the room sync) keeps the
+        // avatar spawned first.
+        if (SingletonMonobehaviourPeer<PhotonEnginePeer>.GetInstance().playerDict.ContainsKey(playerData.UserID)) return;
         SingletonMonobehaviourPeer<PhotonEnginePeer>.GetInstance().playerDict.Add(playerData.UserID,
             playerData);
        

@@ -156,8 +156,8 @@ public class RegisterPanel : MonoBehaviour, IPanelBase
         // Runs every frame, using the field map built in OnEnter.
         InputCheckTool.TabCutPitchOn();
 
-        // Return submits without checking the button's interactable state.
-        if (Input.GetKeyDown(KeyCode.Return))
+        // Return submits only while the register button is enabled.
+        if (Input.GetKeyDown(KeyCode.Return) && registerButton.GetComponent<Button>().interactable)
         {
             OnRegisterButton();
         }

@@ -52,7 +52,7 @@ public class ResetPasswordPanel : MonoBehaviour, IPanelBase
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Return))
+        if (Input.GetKeyDown(KeyCode.Return) && sendButton.interactable)
         {
             OnSendButton();
         }

@@ -214,14 +214,14 @@ public class SelectAvatarPanel : MonoBehaviour, IPanelBase
     }
     /// <summary>
     /// Hides the unlock button for the named grid and records the id as owned. If the name matches
-    /// no grid, Find returns null, the exception is swallowed, and the id is not added.
+    /// no grid (the panel was left), only the id is recorded.
     /// </summary>
     public void Refresh(string avatarName, int? avatarID)
     {
         try
         {
             //Find only至avatarName中
-            avatarGridList.Find(e => e.name == avatarName).transform.Find("Unlock(Button)").gameObject.SetActive(false);
+            avatarGridList.Find(e => e.name == avatarName)?.transform.Find("Unlock(Button)").gameObject.SetActive(false);
             // A null id still hides the button but leaves myAvatarList unchanged.
             if (avatarID != null)
             {

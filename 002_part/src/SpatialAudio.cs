@@ -26,6 +26,11 @@ public class SpatialAudio : MonoBehaviour
         playerInstanceList = GameObject.Find("PlayerInstanceList").transform;
     }
 
+    void OnDestroy()
+    {
+        spatialAudioFromOtherPlayers.Remove(gameObject);
+    }
+
     // Update is called once per frame
     void Update()
     {

@@ -51,6 +51,15 @@ namespace ExitGames.Client.Photon
             return true;
         }
 
+        /// <summary>
+        /// Keeps the connection alive without dispatching anything. With no connection here there
+        /// is nothing to acknowledge.
+        /// </summary>
+        public bool SendAcksOnly()
+        {
+            return false;
+        }
+
         public void Service()
         {
             while (true)

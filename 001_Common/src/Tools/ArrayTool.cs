@@ -23,8 +23,9 @@ namespace Common.Tools
                 arrayList.Add(array.Skip(i * thresholdValue).Take(thresholdValue).ToArray());
             }
 
-            // Always appended, so an exact multiple ends with an empty array.
-            arrayList.Add(array.Skip(nCount * thresholdValue).Take(nRemain).ToArray());
+            // The remainder, when there is one, is the last partition.
+            if (nRemain > 0)
+                arrayList.Add(array.Skip(nCount * thresholdValue).Take(nRemain).ToArray());
 
             return arrayList;
         }
