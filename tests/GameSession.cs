@@ -115,8 +115,14 @@ public sealed class GameSession : IDisposable
     /// <summary>The server answers an operation; pairs are parameter name, value, ...</summary>
     public void Respond(string operation, string returnCode, params object[] pairs)
     {
-        Peer.ServerResponds(new OperationResponse { OperationCode = Code(operation), ReturnCode = Main.GetInstance().returnCodeDict[returnCode], Parameters = Parameters(pairs) });
+        Answer(operation, returnCode, pairs);
         Frames();
+    }
+
+    /// <summary>The server's answer, handed on by the next Service().</summary>
+    public static void Answer(string operation, string returnCode, params object[] pairs)
+    {
+        Peer.ServerResponds(new OperationResponse { OperationCode = Code(operation), ReturnCode = Main.GetInstance().returnCodeDict[returnCode], Parameters = Parameters(pairs) });
     }
 
     /// <summary>The server raises an event; pairs are parameter name, value, ...</summary>

@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common;
-using ExitGames.Client.Photon;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,7 +60,7 @@ public class HomeTests
             game.Frames();
             string picture = Path.Combine(game.PlayerPath, "picked.png");
             File.WriteAllBytes(picture, Picture(5, 4));
-            Peer.ServerResponds(new OperationResponse { OperationCode = Code("OpCode_LoadAvatarAndReaction"), Parameters = new Dictionary<byte, object> { { Param("LoadAvatar"), "[1,2]" }, { Param("LoadReaction"), "[1]" } } });
+            Answer("OpCode_LoadAvatarAndReaction", "Success", "LoadAvatar", "[1,2]", "LoadReaction", "[1]");
             FileDialog.Answer(picture);
             info.OnIconChangeButton();
             Assert.Equal(new[] { 1 }, PhotonEnginePeer.GetInstance().myAvatarList);
