@@ -53,16 +53,16 @@ public class EmotionObjectPool : SingletonMonobehaviourPeer<EmotionObjectPool>
             );
         }
         poolDictionary = new Dictionary<int,Queue<GameObject>>();
-        foreach (Pool diction in poolList)
+        foreach (Pool pool in poolList)
         {
-            Queue<GameObject> diction_Queue = new Queue<GameObject>();
-            for (int i = 0; i < diction.size; i++)
+            Queue<GameObject> poolQueue = new Queue<GameObject>();
+            for (int i = 0; i < pool.size; i++)
             {
-                GameObject gameObject = Instantiate(diction.prefab);
+                GameObject gameObject = Instantiate(pool.prefab);
                 gameObject.SetActive(false);
-                diction_Queue.Enqueue(gameObject);
+                poolQueue.Enqueue(gameObject);
             }
-            poolDictionary.Add(diction.emotionID, diction_Queue);
+            poolDictionary.Add(pool.emotionID, poolQueue);
         }
     }
     //取得物件並放到傳入進來的position
@@ -78,7 +78,7 @@ public class EmotionObjectPool : SingletonMonobehaviourPeer<EmotionObjectPool>
         // in use at once.
         if (poolDictionary[emotionID].Count == 0) 
         {
-            GameObject gameObject = Instantiate(poolList.Find(pool_1 => pool_1.emotionID.Equals(emotionID)).prefab);
+            GameObject gameObject = Instantiate(poolList.Find(pool => pool.emotionID.Equals(emotionID)).prefab);
             ReturnPool(emotionID,gameObject);
         }
         GameObject returnGameObject = poolDictionary[emotionID].Dequeue();

@@ -58,14 +58,13 @@ public class UpdateDownload : MonoBehaviour
         else
         {
             //检验assetDatas.txt文件是否修改，不修改跳过所有，加载游戏，修改部分资源下载，加载游戏，更新资源，加载游戏
-            List<FileInfo> dirFirNameLength = new DirectoryInfo(Application.streamingAssetsPath).GetFiles().ToList();
+            List<FileInfo> streamingAssetsFiles = new DirectoryInfo(Application.streamingAssetsPath).GetFiles().ToList();
             bool isUpdate = false;
-            for (int i = 0; i < dirFirNameLength.Count; i++)
+            for (int i = 0; i < streamingAssetsFiles.Count; i++)
             {
-                if (dirFirNameLength[i].Name == "assetDatas.txt")
+                if (streamingAssetsFiles[i].Name == "assetDatas.txt")
                 {
-                    string[] splitLocalFirData = File.ReadAllLines(assetDatasPath);
-                    localAssetDataList = splitLocalFirData.ToList();
+                    localAssetDataList = File.ReadAllLines(assetDatasPath).ToList();
                     localAssetDataList.RemoveAll(line => line.Length == 0);
                     isUpdate = true;
                     break;
@@ -144,10 +143,10 @@ public class UpdateDownload : MonoBehaviour
             else
             {
                 //清空文件下载资源
-                for (int i = dirFirNameLength.Count - 1; i > -1; i--)
+                for (int i = streamingAssetsFiles.Count - 1; i > -1; i--)
                 {
-                    File.Delete(Application.streamingAssetsPath + "/" + dirFirNameLength[i].Name);
-                    dirFirNameLength.Remove(dirFirNameLength[i]);
+                    File.Delete(Application.streamingAssetsPath + "/" + streamingAssetsFiles[i].Name);
+                    streamingAssetsFiles.Remove(streamingAssetsFiles[i]);
                 }
                 UnityWebRequest uwrAssetDatasCache = UnityWebRequest.Get(downloadPath + "assetDatas.txt");
                 yield return uwrAssetDatasCache.SendWebRequest();

@@ -103,7 +103,7 @@ public class FriendListPanel : MonoBehaviour, IPanelBase
     }
 
     /// <param name="friendStateDataList">受信したフレンドの状態情報</param>
-    private void InitFriendList(List<Friend> friendStateDataList, System.Action<string> friendname)
+    private void InitFriendList(List<Friend> friendStateDataList, System.Action<string> selectFriendChat)
     {
         //初期化
         friendItemList = new List<GameObject>();
@@ -153,7 +153,7 @@ public class FriendListPanel : MonoBehaviour, IPanelBase
             messageIcon.onClick.AddListener(delegate ()
             {
                 friendChatPanel.SetActive(true);
-                friendname(friend.friendname);
+                selectFriendChat(friend.friendname);
                 messageIcon.image.sprite = messageIcons[1];
                 MessageController.GetInstance().friendMessageDictionary[friend.friendname].isRead = true;
             });

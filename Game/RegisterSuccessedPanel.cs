@@ -64,9 +64,9 @@ public class RegisterSuccessedPanel : MonoBehaviour, IPanelBase
 
         // LoadImage resizes the 1×1 placeholder to the decoded image, so the sprite rect uses the
         // loaded size.
-        Texture2D texuture2D = new Texture2D(1, 1);
-        texuture2D.LoadImage(playerInfo.Icon);
-        Sprite sprite = Sprite.Create(texuture2D, new Rect(0, 0, texuture2D.width, texuture2D.height), new Vector2(0.5f, 0.5f));
+        Texture2D texture2D = new Texture2D(1, 1);
+        texture2D.LoadImage(playerInfo.Icon);
+        Sprite sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
         this.icon.sprite = sprite;
 
         playerName.text = playerInfo.PlayerName;

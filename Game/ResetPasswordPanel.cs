@@ -75,11 +75,10 @@ public class ResetPasswordPanel : MonoBehaviour, IPanelBase
     {
         text.gameObject.SetActive(true);
         sendButton.interactable = false;
-        // Inside this class, Time names the coroutine below, not UnityEngine.Time.
-        StartCoroutine(Time());
+        StartCoroutine(CountDown());
     }
 
-    IEnumerator Time()
+    IEnumerator CountDown()
     {
         totalTime = 30;
 

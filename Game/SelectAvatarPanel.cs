@@ -94,7 +94,7 @@ public class SelectAvatarPanel : MonoBehaviour, IPanelBase
         var jsonResource = AssetBundleManager.GetInstance().LoadRes("json", "AvatarData", typeof(TextAsset));
         //參數1:package名稱
         //參數2:Sprite Atlas名稱
-        SpriteAtlas sa = AssetBundleManager.GetInstance().LoadRes<SpriteAtlas>("avatargridicon", "AvatarGridIcon");
+        SpriteAtlas avatarGridIconAtlas = AssetBundleManager.GetInstance().LoadRes<SpriteAtlas>("avatargridicon", "AvatarGridIcon");
         // The grid is rebuilt from this list on every OnEnter. OnExit must have emptied
         // avatarGridList first, or the old grids stay in the list and keep matching by name.
         avatarDataList = JsonConvert.DeserializeObject<List<AvatarData>>(jsonResource.ToString());
@@ -118,7 +118,7 @@ public class SelectAvatarPanel : MonoBehaviour, IPanelBase
                 avatarGrid.transform.localScale = new Vector3(1, 1, 1);
 
                 //設置img
-                avatarGrid.transform.Find("AvatarIcon(Image)").GetComponent<Image>().sprite = sa.GetSprite(avatarData.icon);
+                avatarGrid.transform.Find("AvatarIcon(Image)").GetComponent<Image>().sprite = avatarGridIconAtlas.GetSprite(avatarData.icon);
                 //設置Avatar名字
                 avatarGrid.transform.Find("Avatarname(Text)").GetComponent<Text>().text = avatarData.name;
                 //設置選取時的圖片
