@@ -103,7 +103,7 @@ public class Character01Controller : MonoBehaviour
         }
 
         // Gravity is scaled by 2.5 here as in the jump formula, giving 24.525 units/s² of fall. It
-        // applies every frame, even grounded, which line 80 offsets.
+        // applies every frame, even grounded, which the grounded reset above offsets.
         velocity.y += gravity * Time.deltaTime * 2.5f;
         characterController.Move(velocity * Time.deltaTime);
 
