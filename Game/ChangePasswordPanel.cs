@@ -72,7 +72,7 @@ public class ChangePasswordPanel : MonoBehaviour,IPanelBase
     {
         // Only the code mapped to "Success" counts as success. Every other code shows the same
         // error text.
-        if (returnCode == (int)Main.GetInstance().returnCodeDict["Success"])
+        if (returnCode == Main.GetInstance().returnCodeDict["Success"])
         {
             hintMessage.color = Color.yellow;
             hintMessage.text = "パスワードを変更しました";

@@ -69,7 +69,7 @@ public class FriendApplyMessagePanel : MonoBehaviour, IPanelBase
         // message.
         foreach (string name in MessageController.GetInstance().newFriendDict.Keys)
         {
-            GameObject addFriendMessage = Instantiate(this.addFriendPanel, new Vector3(gridLayout.position.x, gridLayout.position.y, gridLayout.position.z), gridLayout.rotation);
+            GameObject addFriendMessage = Instantiate(this.addFriendPanel, gridLayout.position, gridLayout.rotation);
             this.addFriendMessageList.Add(addFriendMessage);
             // SetParent keeps world scale by default, so the local scale is reset to 1 under the
             // scaled grid.
@@ -130,8 +130,7 @@ public class FriendApplyMessagePanel : MonoBehaviour, IPanelBase
     public void OnExit()
     {
         // Removes the rows created on this enter. InitMessageList rebuilds them on the next one.
-        int n = addFriendMessageList.Count;
-        for (int i = 0; i < n; i++)
+        for (int i = 0; i < addFriendMessageList.Count; i++)
         {
             Destroy(addFriendMessageList[i]);
         }

@@ -24,7 +24,7 @@ public static class InputCheckTool
     {
         if (input.Length > i)
         {
-            input = input.Substring(0, i).ToString();
+            input = input.Substring(0, i);
         }
         // Applied after truncation: i = 20 gives 15 characters, a newline, then 5 more.
         if (input.Length > 15)

@@ -106,10 +106,10 @@ public class LoginPanel : MonoBehaviour, IPanelBase
     {
         if (returnCode == Main.GetInstance().returnCodeDict["Success"])
         {
-            PhotonEnginePeer.GetInstance().isGameManager = (bool)DictTool.GetValue<byte, object>(operationResponse.Parameters, (byte)Main.parameterCodeDict["IsGameManager"]);
-            PhotonEnginePeer.GetInstance().token = (string)DictTool.GetValue<byte, object>(operationResponse.Parameters, (byte)Main.parameterCodeDict["AgoraToken"]);
-            var imageData = (byte[])DictTool.GetValue<byte, object>(operationResponse.Parameters, (byte)Main.parameterCodeDict["Icon"]);
-            var selfPlayerInfo = JsonConvert.DeserializeObject<PlayerInfo>((string)DictTool.GetValue<byte, object>(operationResponse.Parameters, (byte)Main.parameterCodeDict["SelfInfo"]));
+            PhotonEnginePeer.GetInstance().isGameManager = (bool)DictTool.GetValue<byte, object>(operationResponse.Parameters, Main.parameterCodeDict["IsGameManager"]);
+            PhotonEnginePeer.GetInstance().token = (string)DictTool.GetValue<byte, object>(operationResponse.Parameters, Main.parameterCodeDict["AgoraToken"]);
+            var imageData = (byte[])DictTool.GetValue<byte, object>(operationResponse.Parameters, Main.parameterCodeDict["Icon"]);
+            var selfPlayerInfo = JsonConvert.DeserializeObject<PlayerInfo>((string)DictTool.GetValue<byte, object>(operationResponse.Parameters, Main.parameterCodeDict["SelfInfo"]));
             PhotonEnginePeer.GetInstance().myselfPlayerInfo = selfPlayerInfo;
             PhotonEnginePeer.GetInstance().myselfPlayerInfo.Icon = imageData;
             PhotonEnginePeer.GetInstance().userID = selfPlayerInfo.UserID;

@@ -77,8 +77,8 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
             if (GameManager.GetInstance().settingData.message == 0)
                 return;
 
-            string username = (string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["Username"]);
-            int userid = (int)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["UserID"]);
+            string username = (string)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["Username"]);
+            int userid = (int)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["UserID"]);
             projectionTalk = username + message;
             headTopTalk = message;
             publicChatText.text += projectionTalk;
@@ -164,10 +164,10 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
         }
         else if (parameterCode == Main.parameterCodeDict["Emotion"])
         {
-            int emotion = (int)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["Emotion"]);
-            int waitTime = (int)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["EmotionWaitTime"]);
+            int emotion = (int)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["Emotion"]);
+            int waitTime = (int)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["EmotionWaitTime"]);
 
-            int userid = (int)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["UserID"]);
+            int userid = (int)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["UserID"]);
 
             if (playerInstanceListTransform == null)
                 return;
@@ -197,8 +197,8 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
             if (GameManager.GetInstance().settingData.friendRequest == 0)
                 return;
 
-            string newFriendname = (string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["NewFriendname"]);
-            string newFriendJsonData = (string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["SelfInfo"]);
+            string newFriendname = (string)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["NewFriendname"]);
+            string newFriendJsonData = (string)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["SelfInfo"]);
 
             // Repeated requests from the same name are ignored, so friendApplyCount counts
             // distinct pending requesters.
@@ -212,10 +212,10 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
         if (eventData.Code == Main.GetInstance().eventCodeDict["EventCode_AddFriendResult"])
         {
             //如果同意
-            if ((string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, (byte)Main.GetInstance().returnCodeDict["AgreedOrDeclined"]) == "Agreed")
+            if ((string)DictTool.GetValue(eventData.Parameters, (byte)Main.GetInstance().returnCodeDict["AgreedOrDeclined"]) == "Agreed")
             {
                 //把新的好友並新增到清單裡
-                string newFriendJsonData = (string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["AddFriendSuccess"]);
+                string newFriendJsonData = (string)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["AddFriendSuccess"]);
 
                 Friend newFriendStateData = JsonConvert.DeserializeObject<Friend>(newFriendJsonData);
 
@@ -242,8 +242,8 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
             if (canvas == null)
                 return;
 
-            byte tool = (byte)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["GmCommandUserManager"]);
-            bool isTrueOrFalse = (bool)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["IsTrueOrFalse"]);
+            byte tool = (byte)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["GmCommandUserManager"]);
+            bool isTrueOrFalse = (bool)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["IsTrueOrFalse"]);
 
             if (tool == Main.GetInstance().gmCodeCollectionDict["Voice"])
             {
@@ -274,8 +274,8 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
                 return;
 
 
-            PhotonEnginePeer.GetInstance().streamingURL = (string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["GmCommandStreamingURL"]);
-            PhotonEnginePeer.GetInstance().broadcasterUID = (string)DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["GmCommandBroadcasterUID"]);
+            PhotonEnginePeer.GetInstance().streamingURL = (string)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["GmCommandStreamingURL"]);
+            PhotonEnginePeer.GetInstance().broadcasterUID = (string)DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["GmCommandBroadcasterUID"]);
 
             // The same GM event toggles streaming: an existing RTMPStreaming view is removed and
             // the broadcaster's remote audio and video muted, otherwise a new view is added.
@@ -300,7 +300,7 @@ public class MessageController : SingletonMonobehaviourPeer<MessageController>
             if (effectGameObjectList == null)
                 return;
 
-            string fireworksName = (DictTool.GetValue((Dictionary<byte, object>)eventData.Parameters, Main.parameterCodeDict["FireworksName"]) as string);
+            string fireworksName = (DictTool.GetValue(eventData.Parameters, Main.parameterCodeDict["FireworksName"]) as string);
             // An effect already created is restarted by toggling it off and on; otherwise it is
             // loaded once and cached by name.
             if (fireworksDict.ContainsKey(fireworksName))
